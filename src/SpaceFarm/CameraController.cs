@@ -1,0 +1,91 @@
+using UnityEngine;
+
+namespace SpaceFarm
+{
+    /// <summary>
+    /// Only the last instance that ran Awake is kept in Instance.
+    /// </summary>
+    public class CameraController : MonoBehaviour
+    {
+        public static CameraController Instance;
+
+        public Vector2 CameraSize;
+        public Camera ControlCamera;
+        public GameObject Background;
+
+
+        [Header("缩放")] 
+        public float sizeChangeValue;
+
+        public float nowSize;
+
+        public Vector3 OriginPos;
+
+        private Vector3 Offset;
+        Vector3 NowPos;
+
+        [Header("移动")] 
+        public float KeyboardMoveSpeed;
+
+        public float MouseMoveSpeed;
+
+        public Vector2 LeftRight;
+
+        public Vector2 UpDown;
+
+        private void Awake()
+        {
+            Instance = this;
+
+            nowSize = 1;
+
+            // nowSize 1 picks CameraSize.y as the orthographic size, and 0 picks CameraSize.x.
+            ControlCamera.orthographicSize = Mathf.Lerp(CameraSize.x, CameraSize.y, nowSize);
+
+            Offset = Background.transform.position;
+
+            NowPos = OriginPos;
+        }
+
+        /// <summary>
+        /// Every bound scales by (1 - nowSize); at nowSize 1 all bounds are 0, so the position is
+        /// pinned to Offset.
+        /// </summary>
+        public void FixPos()
+        {
+            // 如果越界 修正
+            float nowUpDown = UpDown.x * (1f - nowSize);
+
+
+            if (NowPos.y > nowUpDown)
+            {
+                NowPos = new Vector3(NowPos.x, nowUpDown, NowPos.z);
+            }
+
+            nowUpDown = LeftRight.x * (1f - nowSize);
+
+            if (NowPos.x < nowUpDown)
+            {
+                NowPos = new Vector3(nowUpDown, NowPos.y, NowPos.z);
+            }
+
+            nowUpDown = UpDown.y * (1f - nowSize);
+
+            if (NowPos.y < nowUpDown)
+            {
+                NowPos = new Vector3(NowPos.x, nowUpDown, NowPos.z);
+            }
+
+            nowUpDown = LeftRight.y * (1f - nowSize);
+
+            if (NowPos.x > nowUpDown)
+            {
+                NowPos = new Vector3(nowUpDown, NowPos.y, NowPos.z);
+            }
+
+            // Offset is the background position taken in Awake, so NowPos is relative to the
+            // background.
+            transform.position = NowPos + Offset;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace SpaceFarm
+{
+    /// <summary>
+    /// Lifecycle states of a single grid cell.
+    /// </summary>
+    public enum CubeState
+    {
+        WaitCreate,
+        OnlyMud,
+        Plante,
+        Building,
+        PlanteDestroy,
+        PlanteHarvest,
+        BuildingDestroy
+    }
+}
