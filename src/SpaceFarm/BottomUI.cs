@@ -91,10 +91,10 @@ namespace SpaceFarm
                     break;
 
             }
-            // pageNum is clamped to MaxPage, not to MaxPage - 1.
-            if (pageNum > MaxPage)
+            // pageNum is clamped to the last page, MaxPage - 1, or to 0 when there are no items.
+            if (pageNum > MaxPage - 1)
             {
-                pageNum = MaxPage;
+                pageNum = Mathf.Max(MaxPage - 1, 0);
             }
             PageUpButton.SetInteract(pageNum > 0);
             // Paging down is allowed only while a later page exists; for 3 pages that means

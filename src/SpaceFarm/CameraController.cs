@@ -48,6 +48,25 @@ namespace SpaceFarm
         }
 
         /// <summary>
+        /// The wheel zooms (scrolling in lowers nowSize, kept within 0 to 1), the keyboard axes and
+        /// a middle-button drag move NowPos, then FixPos keeps it inside the bounds.
+        /// </summary>
+        private void Update()
+        {
+            nowSize = Mathf.Min(1, Mathf.Max(0, nowSize - Input.GetAxis("Mouse ScrollWheel") * sizeChangeValue));
+            ControlCamera.orthographicSize = Mathf.Lerp(CameraSize.x, CameraSize.y, nowSize);
+
+            NowPos += new Vector3(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"), 0) * KeyboardMoveSpeed * Time.deltaTime;
+            // The ground follows the pointer, so the camera moves against the mouse's motion.
+            if (Input.GetMouseButton(2))
+            {
+                NowPos -= new Vector3(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"), 0) * MouseMoveSpeed;
+            }
+
+            FixPos();
+        }
+
+        /// <summary>
         /// Every bound scales by (1 - nowSize); at nowSize 1 all bounds are 0, so the position is
         /// pinned to Offset.
         /// </summary>

@@ -3,6 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 namespace SpaceFarm
 {
+    /// <summary>
+    /// Speaker of a dialogue line.
+    /// </summary>
     public enum WhoSaid
     {
         None,
@@ -11,6 +14,9 @@ namespace SpaceFarm
         FatGuy,
         ThinGuy,
     }
+    /// <summary>
+    /// A line is either still being typed out or waiting for the player to advance.
+    /// </summary>
     public enum DialogState
     {
         Writing,
@@ -115,8 +121,8 @@ namespace SpaceFarm
         {
             // Cancels any placement mode so a click meant for the dialogue does not place or dig.
             GameManager.Instance.CancelWant();
-            // Each pass through the loop sets one line per dialogue that still has lines, so with
-            // several queued dialogues the last one set is the one shown.
+            // Finished dialogues at the front are unlocked and removed; the next line comes from the
+            // first dialogue that still has lines, so queued dialogues play in order.
             for(int i = 0; i < NowDialogues.Count; i++)
             {
                 if(NowDialogues[i].dialogueInfos.Count == 0)
@@ -155,6 +161,7 @@ namespace SpaceFarm
                 {
                     SetDialogueInfo(NowDialogues[i].dialogueInfos[0]);
                     NowDialogues[i].dialogueInfos.RemoveAt(0);
+                    break;
                 }
             }
             // Restores the game UI only once every queued dialogue is used up.

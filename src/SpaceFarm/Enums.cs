@@ -62,15 +62,6 @@ namespace SpaceFarm
         GoUp
     }
 
-    public enum MouseState
-    {
-        Select,
-        Mud,
-        Plante,
-        Building,
-        Delete
-    }
-
     public enum MudType
     {
         A,

@@ -33,7 +33,7 @@ namespace SpaceFarm
                     InfoRect.anchoredPosition = new Vector3(75,-15,0);
                     // Soil and buildings both need a cube with no soil; if the cube is unusable
                     // the item icon stays under the cursor and no place hint is shown.
-                    if(GameManager.Instance.NowSelectCube == null || GameManager.Instance.NowSelectCube.gridState != CubeState.NoMud)
+                    if(GameManager.Instance.NowSelectCube == null || GameManager.Instance.NowSelectCube.gridState != CubeState.WaitCreate)
                     {
                         UpdateMudSprite(GameManager.Instance.WantCreateMudName);
                         LeftMouseDownGO.SetActive(false);
@@ -68,7 +68,7 @@ namespace SpaceFarm
                     break;
                 case MouseState.Building:
                     InfoRect.anchoredPosition = new Vector3(75,-15,0);
-                    if(GameManager.Instance.NowSelectCube == null || GameManager.Instance.NowSelectCube.gridState != CubeState.NoMud)
+                    if(GameManager.Instance.NowSelectCube == null || GameManager.Instance.NowSelectCube.gridState != CubeState.WaitCreate)
                     {
                         UpdateBuildingSprite(GameManager.Instance.WantCreateBuildingName);
                         LeftMouseDownGO.SetActive(false);

@@ -16,7 +16,7 @@ namespace Utils
             union.U = value;
             union.CalcUToF();
 
-            return union.F - 1;
+            return union.F;
         }
 
         /// <summary>

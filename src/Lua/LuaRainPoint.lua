@@ -1,0 +1,37 @@
+-- 与 RainPoint 相同：循环播放雨滴动画，每轮换到菱形 |x| + |y| = OffsetSize 上的随机一点
+local Random = CS.UnityEngine.Random
+local animTimer = 0
+local centerPos
+local frameSpeed
+
+local function moveToRandomPoint()
+    local nowRandom = Random.Range(0.0, OffsetSize)
+    local nowRandomTwo = OffsetSize - nowRandom
+    if Random.Range(0, 2) == 0 then
+        nowRandom = -nowRandom
+    end
+    if Random.Range(0, 2) == 0 then
+        nowRandomTwo = -nowRandomTwo
+    end
+    self.transform.position = centerPos + CS.UnityEngine.Vector3(nowRandom, nowRandomTwo, 0)
+end
+
+function start()
+    centerPos = self.transform.position
+    -- 整数 Range 不含上限：每秒 10 到 19 帧，重新开始时 12 到 25 帧
+    frameSpeed = Random.Range(10, 20)
+    moveToRandomPoint()
+end
+
+function update()
+    animTimer = animTimer + CS.SpaceFarm.GameManager.Instance.DeltaTime
+    local loopTime = math.floor(animTimer * frameSpeed)
+    if loopTime < RainAnim.Count then
+        RainPointRenderer.sprite = RainAnim[loopTime]
+    else
+        frameSpeed = Random.Range(12, 26)
+        moveToRandomPoint()
+        animTimer = 0
+        RainPointRenderer.sprite = RainAnim[0]
+    end
+end
