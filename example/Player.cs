@@ -123,6 +123,13 @@ public class Player
         Input.SetButton(button, true);
         Frames(1);
         Input.SetButton(button, false);
+        // A Button released on while it is enabled and shown runs its onClick before the frame's
+        // scripts, as the event system does.
+        var uiButton = path == null ? null : Find(path).GetComponent<Button>();
+        if (uiButton != null && uiButton.enabled && uiButton.gameObject.activeInHierarchy)
+        {
+            uiButton.onClick.Invoke();
+        }
         Frames(1);
     }
 

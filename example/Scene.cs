@@ -112,6 +112,8 @@ public static class Scene
         bottom.ChangeTime = 0.2f;
         bottom.PageUpButton = Button("PageUpButton", bottomGO.transform);
         bottom.PageDownButton = Button("PageDownButton", bottomGO.transform);
+        bottom.PageUpButton.button.onClick.AddListener(bottom.PageUp);
+        bottom.PageDownButton.button.onClick.AddListener(bottom.PageDown);
         bottom.SelectItems = Enumerable.Range(0, 6).Select(i => ItemSlot<BottomItemSelect>("Slot" + i, bottomGO.transform)).ToList();
         Fill(bottom);
 
@@ -119,6 +121,7 @@ public static class Scene
         missions.MissionGO = Make("MissionPanel", gameUI.transform);
         missions.MissionGO.SetActive(false);
         missions.CompleteButton = Button("CompleteButton", missions.MissionGO.transform);
+        missions.CompleteButton.button.onClick.AddListener(missions.CompleteMission);
         missions.MissionView1 = MissionView("MissionView1", missions.MissionGO.transform);
         missions.MissionView2 = MissionView("MissionView2", missions.MissionGO.transform);
         missions.MissionView3 = MissionView("MissionView3", missions.MissionGO.transform);
@@ -290,6 +293,7 @@ public static class Scene
     {
         var button = Make<ButtonUI>(name, parent, typeof(Image), typeof(Button));
         button.image = button.GetComponent<Image>();
+        button.button = button.GetComponent<Button>();
         return Fill(button);
     }
 

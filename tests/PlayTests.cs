@@ -108,7 +108,7 @@ public class PlayTests
         game.Play("call GameBottom ChangePlante");
         Assert.Equal("Bean", slot0.itemName);
         Assert.True(bottom.PageDownButton.canInteract);
-        game.Play("call GameBottom PageDown");
+        game.Play("click PageDownButton");
         Assert.Equal("Seed6", slot0.itemName);
         Assert.Equal("", Game.Get<BottomItemSelect>("GameBottom/Slot1").itemName);
         Backpack.ChangePlante("Seed6", -1);
@@ -315,11 +315,13 @@ public class PlayTests
         Assert.Equal("100%", missions.MissionView2.PercentText.text);
         Assert.True(missions.MissionView2.CompleteInfoGO.activeSelf);
         Assert.False(missions.CompleteButton.canInteract);
+        game.Play("call MissionManager OpenMissionPanel", "click CompleteButton");
+        Assert.Equal("铺两块土", missions.MissionView1.InfoText.text);
         game.Play("rightclick", "wait 4.5", "click (0,0)");
         Assert.True(missions.CompleteButton.canInteract);
         Assert.True(missions.MissionCompleteGO.activeSelf);
 
-        game.Play("call MissionManager CompleteMission", "wait 0.03");
+        game.Play("click CompleteButton", "wait 0.03");
         Assert.Equal(142, Backpack.Money);
         Assert.True(DialogueManager.Instance.DialogueGO.activeSelf);
         game.Play("key Space", "key Space", "key Space");
@@ -331,13 +333,13 @@ public class PlayTests
         Backpack.ChangePlante("Carrot", 3);
         Backpack.ChangeBuilding("Heater", 1);
         Assert.True(missions.CompleteButton.canInteract);
-        game.Play("call MissionManager CompleteMission");
+        game.Play("click CompleteButton");
         Assert.Equal(182, Backpack.Money);
         Assert.Equal("1", missions.MissionCountText.text);
         Assert.False(missions.MissionView2.GO.activeSelf);
         Assert.True(missions.CompleteButton.canInteract);
 
-        game.Play("call MissionManager CompleteMission");
+        game.Play("click CompleteButton");
         Assert.Equal(232, Backpack.Money);
         Assert.Null(missions.mission);
         Assert.True(missions.MissionEnd.activeSelf);

@@ -31,6 +31,7 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class InputField : Behaviour
@@ -70,7 +71,23 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => calls.Add(call);
+
+        public void Invoke()
+        {
+            foreach (var call in calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
 
     public class UnityEvent<T0>
     {
