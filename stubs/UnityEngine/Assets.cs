@@ -65,7 +65,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
     }
 

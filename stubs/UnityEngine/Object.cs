@@ -28,11 +28,6 @@ namespace UnityEngine
             return (T)(Object)EngineHost.Clone((GameObject)(Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
-        }
-
         /// <summary>
         /// Takes effect at the end of the frame, as in Unity.
         /// </summary>
