@@ -100,7 +100,12 @@ public class Player
                     break;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
+        catch (TargetInvocationException e)
+        {
+            // What the called method throws is logged and the game goes on, as in Unity.
+            Debug.LogError(e.InnerException);
+        }
+        catch (Exception e)
         {
             output.WriteLine($"? {line}: {e.Message}");
         }
