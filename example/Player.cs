@@ -75,7 +75,7 @@ public class Player
                     Frames(1);
                     break;
                 case "axis":
-                    Input.SetAxis(words[1].Replace('_', ' '), Number(words[2]));
+                    Input.SetAxis(words[1], Number(words[2]));
                     break;
                 case "call":
                     Call(Find(words[1]), words[2], words.Skip(3).ToArray());

@@ -50,7 +50,8 @@ public class PlayTests
     public void ShopSellsUnlockedItemsInTheCountTheMoneyCovers()
     {
         var game = new Game();
-        var shop = game.Play("call UIManager OpenCloseShop") == "" ? ShopUI.Instance : null;
+        game.Play("call UIManager OpenCloseShop");
+        var shop = ShopUI.Instance;
         Assert.True(UIManager.Instance.ShopIsOpen);
         Assert.Equal(3, Player.Find("Shop/SlotParent").transform.childCount);
         Assert.Equal("Bean", shop.BuyName);

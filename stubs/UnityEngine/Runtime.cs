@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Space,
         Escape
     }
@@ -113,7 +112,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public const float ScreenWidth = 1920, ScreenHeight = 1080;
+        const float ScreenWidth = 1920, ScreenHeight = 1080;
 
         public float orthographicSize { get; set; } = 5;
 
