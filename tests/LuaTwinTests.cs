@@ -61,7 +61,7 @@ public class LuaTwinTests
         game.Play("call UIManager ChangeWeather Rain");
         Assert.True(UIManager.Instance.RainGO.activeSelf);
         var luaPoint = Player.Find("Rain/LuaRainPoint").transform;
-        var places = new System.Collections.Generic.HashSet<string>();
+        var signs = new System.Collections.Generic.HashSet<string>();
         for (int frame = 0; frame < 60; frame++)
         {
             game.Play("wait 0.03");
@@ -70,10 +70,12 @@ public class LuaTwinTests
             foreach (var point in new[] { luaPoint, Player.Find("Rain/RainPoint").transform })
             {
                 Assert.Equal(2, Math.Abs(point.position.x) + Math.Abs(point.position.y), 4);
+                signs.Add(point.name + " x" + Math.Sign(point.position.x));
+                signs.Add(point.name + " y" + Math.Sign(point.position.y));
             }
-            places.Add(luaPoint.position.ToString());
         }
-        Assert.True(places.Count > 1);
+        // Both twins flip each sign with even chance, so each point lands on both sides of x and y.
+        Assert.Equal(8, signs.Count);
 
         game.Play("call UIManager ChangeWeather Snow", "wait 0.2");
         Assert.False(UIManager.Instance.RainGO.activeSelf);

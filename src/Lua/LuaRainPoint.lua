@@ -7,10 +7,10 @@ local frameSpeed
 local function moveToRandomPoint()
     local nowRandom = Random.Range(0.0, OffsetSize)
     local nowRandomTwo = OffsetSize - nowRandom
-    if Random.Range(0, 2) == 0 then
+    if math.floor(Random.Range(0, 2)) == 0 then
         nowRandom = -nowRandom
     end
-    if Random.Range(0, 2) == 0 then
+    if math.floor(Random.Range(0, 2)) == 0 then
         nowRandomTwo = -nowRandomTwo
     end
     self.transform.position = centerPos + CS.UnityEngine.Vector3(nowRandom, nowRandomTwo, 0)
@@ -18,8 +18,8 @@ end
 
 function start()
     centerPos = self.transform.position
-    -- 整数 Range 不含上限：每秒 10 到 19 帧，重新开始时 12 到 25 帧
-    frameSpeed = Random.Range(10, 20)
+    -- Lua 的数字只会走浮点 Range，向下取整得到整数：每秒 10 到 19 帧，重新开始时 12 到 25 帧
+    frameSpeed = math.floor(Random.Range(10, 20))
     moveToRandomPoint()
 end
 
@@ -29,7 +29,7 @@ function update()
     if loopTime < RainAnim.Count then
         RainPointRenderer.sprite = RainAnim[loopTime]
     else
-        frameSpeed = Random.Range(12, 26)
+        frameSpeed = math.floor(Random.Range(12, 26))
         moveToRandomPoint()
         animTimer = 0
         RainPointRenderer.sprite = RainAnim[0]
