@@ -28,6 +28,19 @@ public class LuaTwinTests
         Assert.Equal("HoverButtonSprite,True|HoverButtonSprite,True", Skins());
         game.Play("call PageUpButton OnMouseExit", "call LuaButton PointerExit");
         Assert.Equal("EnableButtonSprite,True|EnableButtonSprite,True", Skins());
+
+        // Fields that point at destroyed components fall back to the button's own.
+        var dead = new GameObject("Dead", typeof(Image), typeof(Button));
+        UnityEngine.Object.Destroy(dead);
+        var own = new GameObject("Own", typeof(Image), typeof(Button));
+        own.SetActive(false);
+        var ownLua = own.AddComponent<LuaButtonUI>();
+        (ownLua.button, ownLua.image, ownLua.DisAbleButtonSprite) = (dead.GetComponent<Button>(), dead.GetComponent<Image>(), lua.DisAbleButtonSprite);
+        game.Play("wait 0.03");
+        own.SetActive(true);
+        ownLua.SetInteract(false);
+        game.Play("wait 0.03");
+        Assert.Equal("DisAbleButtonSprite,False", own.GetComponent<Image>().sprite?.name + "," + own.GetComponent<Button>().enabled);
     }
 
     [Fact]
@@ -58,6 +71,12 @@ public class LuaTwinTests
     public void RainAndSnowPlayAlikeInBothTwinsAndRainPointsLandOnTheDiamond()
     {
         var game = new Game();
+        // Renderers that point at a destroyed one fall back to their object's own.
+        var dead = new GameObject("Dead", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        UnityEngine.Object.Destroy(dead.gameObject);
+        game.Play("wait 0.03");
+        Game.Get<LuaRainPoint>("Rain/LuaRainPoint").RainPointRenderer = dead;
+        Game.Get<LuaWeatherDown>("Rain/LuaRainDown").RainDownRenderer = dead;
         game.Play("call UIManager ChangeWeather Rain");
         Assert.True(UIManager.Instance.RainGO.activeSelf);
         var luaPoint = Player.Find("Rain/LuaRainPoint").transform;

@@ -140,7 +140,8 @@ namespace SpaceFarm
             if( hit2Ds.Length > 0)
             {
                 // Of the overlapping hits it keeps the cube with the smallest XYSum, the one drawn
-                // on top.
+                // on top; hits with no cube select nothing.
+                NowSelectCube = null;
                 int yy = -999999;
                 foreach(var hit in hit2Ds)
                 {

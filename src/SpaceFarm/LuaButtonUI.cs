@@ -45,12 +45,12 @@ namespace SpaceFarm
 
             // Unassigned fields fall back to components on this object before they are handed to
             // the script.
-            if (button is null)
+            if (button == null)
             {
                 button = GetComponent<Button>();
             }
 
-            if (image is null)
+            if (image == null)
             {
                 image = GetComponent<Image>();
             }

@@ -35,7 +35,7 @@ namespace SpaceFarm
             scriptEnv.Set("self", this);
 
             // Falls back to this object's SpriteRenderer when none is assigned.
-            if (RainPointRenderer is null)
+            if (RainPointRenderer == null)
             {
                 RainPointRenderer = GetComponent<SpriteRenderer>();
             }

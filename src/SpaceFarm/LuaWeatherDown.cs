@@ -35,7 +35,7 @@ namespace SpaceFarm
             scriptEnv.Set("self", this);
 
             // Falls back to this object's SpriteRenderer when none is assigned.
-            if (RainDownRenderer is null)
+            if (RainDownRenderer == null)
             {
                 RainDownRenderer = GetComponent<SpriteRenderer>();
             }

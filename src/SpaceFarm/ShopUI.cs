@@ -132,9 +132,8 @@ namespace SpaceFarm
                     slot.SetSlot(ItemType.Building, building.Name);
                 }
             }
-            // slots.Count counts pooled slots, hidden ones included, so a non-empty pool still
-            // selects slot 0 even if nothing is unlocked now.
-            if (slots.Count > 0)
+            // slotindex counts the slots shown now, so hidden pooled slots are never selected.
+            if (slotindex > 0)
                 Select(slots[0].itemType, slots[0].itemName);
             else
             {
@@ -234,7 +233,7 @@ namespace SpaceFarm
             }
             else
             {
-                if (slots.Count > 0)
+                if (slotindex > 0)
                     Select(slots[0].itemType, slots[0].itemName);
                 else
                 {

@@ -36,6 +36,33 @@ namespace UnityEngine
             EngineHost.destroyQueue.Add(obj);
         }
 
+        /// <summary>
+        /// As in Unity, a destroyed object equals null.
+        /// </summary>
+        public static bool operator ==(Object a, Object b)
+        {
+            if (b is null)
+            {
+                return a is null || a.destroyed;
+            }
+            return a is null ? b.destroyed : ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Object obj && this == obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
         public override string ToString()
         {
             return name;
