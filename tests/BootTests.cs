@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 3 and 20: Main boots Lua and the title starts the game; GameManager lays out the
+/// Main boots Lua and the title starts the game; GameManager lays out the
 /// ground; Lua and C# call each other.
 /// </summary>
 public class BootTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 and 19: the camera's zoom and pan within bounds; restart and quit.
+/// The camera's zoom and pan within bounds; restart and quit.
 /// </summary>
 public class CameraAndSceneTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 17: each Lua component, run from its script in the "lua" bundle, gives what its C#
+/// Each Lua component, run from its script in the "lua" bundle, gives what its C#
 /// twin gives on the same input.
 /// </summary>
 public class LuaTwinTests

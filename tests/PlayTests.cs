@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 and 4 to 13: the opening dialogues, the shop, the bottom bar, placing, growth,
+/// The opening dialogues, the shop, the bottom bar, placing, growth,
 /// harvest, the shovel, buildings, days and weather, missions and money, played as the player
 /// plays them.
 /// </summary>

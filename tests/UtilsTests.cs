@@ -5,7 +5,7 @@ using Utils;
 using Xunit;
 
 /// <summary>
-/// Job 21: the grid and int keys, the Squirrel3 hashes and the bit casts.
+/// The grid and int keys, the Squirrel3 hashes and the bit casts.
 /// </summary>
 public class UtilsTests
 {
