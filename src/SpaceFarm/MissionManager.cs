@@ -95,9 +95,9 @@ namespace SpaceFarm
                         case CubeState.PlanteDestroy:
                         case CubeState.PlanteHarvest:
                             TotalLand += 1;
-                            if (muds.TryGetValue(c.Mud, out int moudout))
+                            if (muds.TryGetValue(c.Mud, out int mudout))
                             {
-                                muds[c.Mud] = moudout + 1;
+                                muds[c.Mud] = mudout + 1;
                             }
                             else
                             {
@@ -108,9 +108,9 @@ namespace SpaceFarm
                         // counts toward both land and buildings.
                         case CubeState.Plante:
                             TotalLand += 1;
-                            if (muds.TryGetValue(c.Mud, out int moudout2))
+                            if (muds.TryGetValue(c.Mud, out int mudout2))
                             {
-                                muds[c.Mud] = moudout2 + 1;
+                                muds[c.Mud] = mudout2 + 1;
                             }
                             else
                             {
@@ -128,9 +128,9 @@ namespace SpaceFarm
                             break;
                         case CubeState.Building:
                             TotalLand += 1;
-                            if (muds.TryGetValue(c.Mud, out int moudout3))
+                            if (muds.TryGetValue(c.Mud, out int mudout3))
                             {
-                                muds[c.Mud] = moudout3 + 1;
+                                muds[c.Mud] = mudout3 + 1;
                             }
                             else
                             {
