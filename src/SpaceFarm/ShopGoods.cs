@@ -44,22 +44,22 @@ namespace SpaceFarm
             switch (type)
             {
                 case ItemType.Plante:
-                    PlanteProperty one = GameManager.Instance.PlanteProperties[name];
+                    PlanteProperty plante = GameManager.Instance.PlanteProperties[name];
                     TypeImage.sprite = PlanteType;
-                    IconImage.sprite = one.ItemIcon;
-                    PrcieText.text = one.PlantePrice.ToString();
+                    IconImage.sprite = plante.ItemIcon;
+                    PrcieText.text = plante.PlantePrice.ToString();
                     break;
                 case ItemType.Mud:
-                    MudProperty two = GameManager.Instance.MudProperties[name];
+                    MudProperty mud = GameManager.Instance.MudProperties[name];
                     TypeImage.sprite = MudType;
-                    IconImage.sprite = two.ItemIcon;
-                    PrcieText.text = two.MudPrice.ToString();
+                    IconImage.sprite = mud.ItemIcon;
+                    PrcieText.text = mud.MudPrice.ToString();
                     break;
                 case ItemType.Building:
-                    BuildingProperty three = GameManager.Instance.BuildingProperties[name];
+                    BuildingProperty building = GameManager.Instance.BuildingProperties[name];
                     TypeImage.sprite = BuildingType;
-                    IconImage.sprite = three.ItemIcon;
-                    PrcieText.text = three.BuildingPrice.ToString();
+                    IconImage.sprite = building.ItemIcon;
+                    PrcieText.text = building.BuildingPrice.ToString();
                     break;
                 default:
                     break;
