@@ -73,33 +73,33 @@ namespace SpaceFarm
         public void FixPos()
         {
             // 如果越界 修正
-            float nowUpDown = UpDown.x * (1f - nowSize);
+            float nowBound = UpDown.x * (1f - nowSize);
 
 
-            if (NowPos.y > nowUpDown)
+            if (NowPos.y > nowBound)
             {
-                NowPos = new Vector3(NowPos.x, nowUpDown, NowPos.z);
+                NowPos = new Vector3(NowPos.x, nowBound, NowPos.z);
             }
 
-            nowUpDown = LeftRight.x * (1f - nowSize);
+            nowBound = LeftRight.x * (1f - nowSize);
 
-            if (NowPos.x < nowUpDown)
+            if (NowPos.x < nowBound)
             {
-                NowPos = new Vector3(nowUpDown, NowPos.y, NowPos.z);
+                NowPos = new Vector3(nowBound, NowPos.y, NowPos.z);
             }
 
-            nowUpDown = UpDown.y * (1f - nowSize);
+            nowBound = UpDown.y * (1f - nowSize);
 
-            if (NowPos.y < nowUpDown)
+            if (NowPos.y < nowBound)
             {
-                NowPos = new Vector3(NowPos.x, nowUpDown, NowPos.z);
+                NowPos = new Vector3(NowPos.x, nowBound, NowPos.z);
             }
 
-            nowUpDown = LeftRight.y * (1f - nowSize);
+            nowBound = LeftRight.y * (1f - nowSize);
 
-            if (NowPos.x > nowUpDown)
+            if (NowPos.x > nowBound)
             {
-                NowPos = new Vector3(nowUpDown, NowPos.y, NowPos.z);
+                NowPos = new Vector3(nowBound, NowPos.y, NowPos.z);
             }
 
             // Offset is the background position taken in Awake, so NowPos is relative to the
