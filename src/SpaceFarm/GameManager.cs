@@ -142,15 +142,15 @@ namespace SpaceFarm
                 // Of the overlapping hits it keeps the cube with the smallest XYSum, the one drawn
                 // on top; hits with no cube select nothing.
                 NowSelectCube = null;
-                int yy = -999999;
+                int maxNegXYSum = -999999;
                 foreach(var hit in hit2Ds)
                 {
                     var cube = hit.collider.GetComponentInParent<Cube>();
                     if( cube!= null )
                     {   
-                        if( yy < -cube.XYSum)
+                        if( maxNegXYSum < -cube.XYSum)
                         {
-                            yy = -cube.XYSum;
+                            maxNegXYSum = -cube.XYSum;
                             NowSelectCube = cube;
                         }
                     }
