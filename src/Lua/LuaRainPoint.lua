@@ -5,15 +5,15 @@ local centerPos
 local frameSpeed
 
 local function moveToRandomPoint()
-    local nowRandom = Random.Range(0.0, OffsetSize)
-    local nowRandomTwo = OffsetSize - nowRandom
+    local offsetX = Random.Range(0.0, OffsetSize)
+    local offsetY = OffsetSize - offsetX
     if math.floor(Random.Range(0, 2)) == 0 then
-        nowRandom = -nowRandom
+        offsetX = -offsetX
     end
     if math.floor(Random.Range(0, 2)) == 0 then
-        nowRandomTwo = -nowRandomTwo
+        offsetY = -offsetY
     end
-    self.transform.position = centerPos + CS.UnityEngine.Vector3(nowRandom, nowRandomTwo, 0)
+    self.transform.position = centerPos + CS.UnityEngine.Vector3(offsetX, offsetY, 0)
 end
 
 function start()

@@ -25,19 +25,19 @@ namespace SpaceFarm
             FrameSpeed = Random.Range(10, 20);
             // The two offsets sum to OffsetSize before the signs are picked, so points fall on a
             // diamond with |x| + |y| = OffsetSize.
-            float nowRandom = Random.Range(0f, OffsetSize);
-            float nowRandomTwo = OffsetSize - nowRandom;
+            float offsetX = Random.Range(0f, OffsetSize);
+            float offsetY = OffsetSize - offsetX;
             if (Random.Range(0, 2) == 0)
             {
-                nowRandom = -nowRandom;
+                offsetX = -offsetX;
             }
 
             if (Random.Range(0, 2) == 0)
             {
-                nowRandomTwo = -nowRandomTwo;
+                offsetY = -offsetY;
             }
 
-            transform.position = CenterPos + new Vector3(nowRandom, nowRandomTwo, 0f);
+            transform.position = CenterPos + new Vector3(offsetX, offsetY, 0f);
         }
 
         private void Update()
@@ -55,19 +55,19 @@ namespace SpaceFarm
             else
             {
                 FrameSpeed = Random.Range(12, 26);
-                float nowRandom = Random.Range(0f, OffsetSize);
-                float nowRandomTwo = OffsetSize - nowRandom;
+                float offsetX = Random.Range(0f, OffsetSize);
+                float offsetY = OffsetSize - offsetX;
                 if (Random.Range(0, 2) == 0)
                 {
-                    nowRandom = -nowRandom;
+                    offsetX = -offsetX;
                 }
 
                 if (Random.Range(0, 2) == 0)
                 {
-                    nowRandomTwo = -nowRandomTwo;
+                    offsetY = -offsetY;
                 }
 
-                transform.position = CenterPos + new Vector3(nowRandom, nowRandomTwo, 0f);
+                transform.position = CenterPos + new Vector3(offsetX, offsetY, 0f);
                 animTimer = 0;
                 RainPointRenderer.sprite = RainAnim[0];
             }
