@@ -443,7 +443,7 @@ namespace SpaceFarm
                     Cube cube;
                     if(GameManager.Instance.CubeMap.TryGetValue(new Int2Id(Pos.x + i,Pos.y + j),out cube))
                     {
-                        cube.AddPosBuildingEffect((Int2Id)Pos,buildingProperty.Type);
+                        cube.AddPosBuildingEffect(Pos,buildingProperty.Type);
                     }
                 }
             }
@@ -493,7 +493,7 @@ namespace SpaceFarm
                             Cube cube;
                             if(GameManager.Instance.CubeMap.TryGetValue(new Int2Id(Pos.x + i,Pos.y + j),out cube))
                             {
-                                cube.RemovePosBuildingEffect((Int2Id)Pos);
+                                cube.RemovePosBuildingEffect(Pos);
                             }
                         }
                     }
@@ -513,7 +513,7 @@ namespace SpaceFarm
                             Cube cube;
                             if(GameManager.Instance.CubeMap.TryGetValue(new Int2Id(Pos.x + i,Pos.y + j),out cube))
                             {
-                                cube.RemovePosBuildingEffect((Int2Id)Pos);
+                                cube.RemovePosBuildingEffect(Pos);
                             }
                         }
                     }
@@ -582,7 +582,7 @@ namespace SpaceFarm
                         }
                         if(index < mudProperty.ForwardMud.Count)
                         {
-                            MudForward.sprite = (mudProperty.ForwardMud[index]); 
+                            MudForward.sprite = mudProperty.ForwardMud[index]; 
                         }
                         else 
                         {
@@ -590,7 +590,7 @@ namespace SpaceFarm
                         }
                         if(index < mudProperty.BackMud.Count)
                         {
-                            MudBack.sprite = (mudProperty.BackMud[index]);
+                            MudBack.sprite = mudProperty.BackMud[index];
                         }
                         else 
                         {

@@ -58,7 +58,7 @@ namespace SpaceFarm
                     OutputCount.text = string.Format("价值：{0}", GameManager.Instance.NowSelectCube.OutputMoney);
                     // The HP ratio is clamped to the range 0 to 1 before it is mapped to the bar
                     // width in ValueRange, so overheal or negative HP stays inside the bar.
-                    float one = (GameManager.Instance.NowSelectCube.PlanteHp / GameManager.Instance.NowSelectCube.planteProperty.GetMaxHp(GameManager.Instance.NowSelectCube.mudProperty.Type));
+                    float one = GameManager.Instance.NowSelectCube.PlanteHp / GameManager.Instance.NowSelectCube.planteProperty.GetMaxHp(GameManager.Instance.NowSelectCube.mudProperty.Type);
                     one = Mathf.Min(1, one);
                     one = Mathf.Max(0, one);
                     one = Mathf.Lerp(ValueRange.x, ValueRange.y, one);
@@ -139,8 +139,8 @@ namespace SpaceFarm
                         State.text = "状态：严重破损";
                         HealthImage.sprite = Red;
                     }
-                    OutputCount.text = ("");
-                    float one = (GameManager.Instance.NowSelectCube.BuildingTimer / GameManager.Instance.NowSelectCube.buildingProperty.BuildingTime);
+                    OutputCount.text = "";
+                    float one = GameManager.Instance.NowSelectCube.BuildingTimer / GameManager.Instance.NowSelectCube.buildingProperty.BuildingTime;
                     one = Mathf.Min(1, one);
                     one = Mathf.Max(0, one);
                     one = Mathf.Lerp(ValueRange.x, ValueRange.y, one);
