@@ -44,9 +44,8 @@ namespace Utils
 
         public override bool Equals(object obj)
         {
-            if (obj is Int2Id)
+            if (obj is Int2Id id)
             {
-                var id = (Int2Id)obj;
                 return Equals(id);
             }
 

@@ -26,9 +26,8 @@ namespace Utils
 
         public override bool Equals(object obj)
         {
-            if (obj is IntId)
+            if (obj is IntId id)
             {
-                var id = (IntId)obj;
                 return Equals(id);
             }
 
